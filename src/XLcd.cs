@@ -72,6 +72,7 @@ public class XLcd : Gtk.DrawingArea
     gr.LineWidth = 1;
     gr.MoveTo( 5, h/2.0 );
     gr.LineTo(w-10,h/2.0);
+    gr.Stroke();
 
     gr.SelectFontFace("Courier 10 Pitch", Cairo.FontSlant.Normal, Cairo.FontWeight.Normal);
     gr.SetFontSize(10);

@@ -49,6 +49,7 @@ public class XLcdTests
         Assert.True(Rgb(shot, 100, 0).Max() < 0xc0, "outer border");
         int[] stripe = Rgb(shot, 100, 10);
         Assert.True(stripe.Min() >= 0xc7 && stripe[2] > stripe[0], "a light blue-grey stripe");
+        Assert.True(Rgb(shot, 100, 22).Max() < 0x90 || Rgb(shot, 100, 23).Max() < 0x90, "divider");
         Assert.Contains(Enumerable.Range(120, 52), x => Enumerable.Range(0, 12).Any(y => Dark(shot, x, y)));
         Assert.DoesNotContain(Enumerable.Range(172, 28), x => Enumerable.Range(0, 12).Any(y => Dark(shot, x, y)));
     }
