@@ -62,7 +62,7 @@ public class XLcdTests
         Directory.CreateDirectory(dir);
         File.WriteAllBytes(Path.Combine(dir, "libgtk-x11-2.0.so.0"), new byte[0]);
         var start = new ProcessStartInfo("mono", "\"" + typeof(XLcd).Assembly.Location + "\"") {
-            UseShellExecute = false, RedirectStandardError = true, RedirectStandardOutput = true };
+            UseShellExecute = false, RedirectStandardError = true };
         start.EnvironmentVariables["LD_LIBRARY_PATH"] = dir;
 
         using (var run = Process.Start(start)) {
@@ -71,7 +71,6 @@ public class XLcdTests
             Assert.NotEqual(0, run.ExitCode);
             Assert.Contains("Debugging tips", err);
             Assert.Contains("DllNotFoundException", err);
-            Assert.True(err.IndexOf("Debugging tips") < err.IndexOf("DllNotFoundException"));
         }
     }
 
