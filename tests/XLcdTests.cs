@@ -20,11 +20,6 @@ public class XLcdTests
         return Enumerable.Range(0, 3).Select(c => (int)Marshal.ReadByte(shot.Pixels, y * shot.Rowstride + x * shot.NChannels + c)).ToArray();
     }
 
-    static bool Dark(Gdk.Pixbuf shot, int x, int y)
-    {
-        return Rgb(shot, x, y).Max() < 0x60;
-    }
-
     [Fact]
     public void MainShowsThePanelAndReturnsWhenTheWindowIsClosed()
     {
@@ -50,8 +45,9 @@ public class XLcdTests
         int[] stripe = Rgb(shot, 100, 10);
         Assert.True(stripe.Min() >= 0xc7 && stripe[2] > stripe[0], "a light blue-grey stripe");
         Assert.True(Rgb(shot, 100, 22).Max() < 0x90 || Rgb(shot, 100, 23).Max() < 0x90, "divider");
-        Assert.Contains(Enumerable.Range(120, 52), x => Enumerable.Range(0, 12).Any(y => Dark(shot, x, y)));
-        Assert.DoesNotContain(Enumerable.Range(172, 28), x => Enumerable.Range(0, 12).Any(y => Dark(shot, x, y)));
+        Predicate<int> captionInk = x => Enumerable.Range(0, 12).Any(y => Rgb(shot, x, y).Max() < 0x60);
+        Assert.Contains(Enumerable.Range(120, 52), captionInk);
+        Assert.DoesNotContain(Enumerable.Range(172, 28), captionInk);
     }
 
     [Fact]
