@@ -21,7 +21,6 @@ public class XLcd : Gtk.DrawingArea
         int i = 0;
         int yy = 0;
         Cairo.TextExtents te;
-        te = default(Cairo.TextExtents);
 
     gr = Gdk.CairoHelper.Create(this.GdkWindow);
     // The panel is drawn at a fixed 344 by 46 pixels, whatever the allocated size.
@@ -88,7 +87,6 @@ public class XLcd : Gtk.DrawingArea
   public virtual Cairo.Color C ([Cobra.Core.NotNull]string html)
   {
     System.Drawing.Color tC;
-      tC = default(System.Drawing.Color);
       tC = System.Drawing.ColorTranslator.FromHtml(html);
 
       // Alpha is always 1, so any transparency in the HTML colour is dropped.
@@ -98,7 +96,6 @@ public class XLcd : Gtk.DrawingArea
   {
     int rslt = 0;
     int i = 0;
-    rslt = 0;
     // Returns the first smallest value; an empty array throws at the final index.
     for (i = 1; i < arr.Length; i++) {
       if (arr[i] < arr[rslt]) {
