@@ -86,11 +86,11 @@ public class XLcd : Gtk.DrawingArea
 
   public virtual Cairo.Color C ([Cobra.Core.NotNull]string html)
   {
-    System.Drawing.Color tC;
-      tC = System.Drawing.ColorTranslator.FromHtml(html);
+    System.Drawing.Color colour;
+      colour = System.Drawing.ColorTranslator.FromHtml(html);
 
       // Alpha is always 1, so any transparency in the HTML colour is dropped.
-      return new Cairo.Color(tC.R / 255.0, tC.G / 255.0, tC.B / 255.0, 1);
+      return new Cairo.Color(colour.R / 255.0, colour.G / 255.0, colour.B / 255.0, 1);
   }
   public virtual double Min([Cobra.Core.NotNull]double[] arr)
   {
